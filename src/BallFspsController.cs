@@ -136,9 +136,10 @@ public class BallFspsController : MonoBehaviour
 		// first fulfill the count down for the time remaining
 		if(timeRemainingInSec >= 0) {
 			timeRemainingInSec -= Time.fixedDeltaTime;
-			// E.g. 75.4 s remaining shows as 1:15; the minutes value is clamped to 0..99.
+			// E.g. 75.4 s remaining shows as 1:15; the minutes value is clamped to 0..99. Seconds are
+			// cut and clamped like the minutes, so 59.98 shows as 0:59 and the last step as 0:00.
 			string minutes = Mathf.Clamp(Mathf.Floor(timeRemainingInSec / 60), 0, 99).ToString();
-			string seconds = (timeRemainingInSec % 60).ToString("00");
+			string seconds = Mathf.Clamp(Mathf.Floor(timeRemainingInSec % 60), 0, 59).ToString("00");
 			timeRemainingInSecText.text = minutes + ":" + seconds;
 		} else if (timeRemainingInSec > -99){
 			LongWhistle();
