@@ -62,11 +62,12 @@ public class JumpController : MonoBehaviour
 
         if (increasing)
         {
-            // Power grows only while the store still pays, about 1 unit per second; once it is
-            // empty the bar freezes.
-            if (GameController.instance().PowerUpsStatus.consumePowerTool_SlowEmDown(1f * Time.deltaTime))
+            // Power grows only while the store still pays, 1 unit for each second of charging (the
+            // store rounds a fraction up to a whole unit); once it is empty the bar freezes.
+            float nextPower = thePower + Time.deltaTime * barSpeed;
+            if (Mathf.Floor(nextPower / barSpeed) == Mathf.Floor(thePower / barSpeed) || GameController.instance().PowerUpsStatus.consumePowerTool_SlowEmDown(1f))
             {
-                thePower += Time.deltaTime * barSpeed;
+                thePower = nextPower;
                 // At barSpeed 0.2 the bar fills in 5 seconds, after which the kick fires without a
                 // release.
                 thePower = Mathf.Clamp(thePower, 0f, fullPower);
