@@ -121,7 +121,9 @@ public static class Program {
 	}
 
 	static string Value(object value) {
-		if (value is UnityEngine.Object o) {
+		if (value is Material material) {
+			return "{color = " + material.color + ", offset = " + material.mainTextureOffset + ", scale = " + material.mainTextureScale + "}";
+		} else if (value is UnityEngine.Object o) {
 			return (o == null) ? "null" : o.name;
 		} else if (value is float f) {
 			return f.ToString("0.###", CultureInfo.InvariantCulture);

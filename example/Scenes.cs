@@ -154,9 +154,10 @@ public static class Scenes {
 
 		GameObject ballParent = Make("BallParent");
 		GameObject theBall = Make("TheBall", "Player", ballParent);
-		theBall.transform.position = new Vector3(0, 0.5f, 0);
+		// Small enough to lie below 0.3, where AttackPlayer kicks a grounded ball upwards.
+		theBall.transform.position = new Vector3(0, 0.25f, 0);
 		theBall.AddComponent<Rigidbody>();
-		Box(theBall, new Vector3(1, 1, 1));
+		Box(theBall, new Vector3(0.5f, 0.5f, 0.5f));
 		BallFspsController ball = theBall.AddComponent<BallFspsController>();
 		ball.scoreCountText = Make("Score").AddComponent<GUIText>();
 		ball.timeRemainingInSecText = Make("Time").AddComponent<GUIText>();
