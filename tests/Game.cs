@@ -38,6 +38,8 @@ public static class Game {
 		foreach (string line in lines) {
 			Program.Run(line);
 		}
+		// The engine prints what a script throws and goes on; a test fails on it.
+		Assert.DoesNotContain(Host.log, printed => printed.StartsWith("exception"));
 	}
 
 	/// <summary>Plays frames until the condition holds, at most the given seconds.</summary>
