@@ -53,7 +53,6 @@ public class JobTests {
 	public void AGoalCountsCheersAddsTimeAndResetsTheBall() {
 		BallFspsController ball = Game.Stadium(new GamePrefs(0, 0));
 		Assert.Equal(7, Game.Scene);
-		Game.Play("wait 0.5");
 		Assert.Equal("0:59", ball.timeRemainingInSecText.text);
 		Game.Play("axis Vertical 1");
 		Game.Until(() => ball.score == 1, 10);
