@@ -54,6 +54,7 @@ public class PauseMenu : MonoBehaviour {
 		this.toggleButtons(false);
 
 		Time.timeScale = 1f;
+		isPaused = false;
 
 		GameController.instance().showAdvert(
 			GameManager.instance().goPlayingByScore
@@ -64,6 +65,7 @@ public class PauseMenu : MonoBehaviour {
 		this.toggleButtons(false);
 
 		Time.timeScale = 1f;
+		isPaused = false;
 
 		GameController.instance().LeaveGameToMainMenu(this.theBallScript.score);
 	}
