@@ -153,7 +153,9 @@ public class RuleTests {
 		Assert.Equal(45, Game.Gauge);
 		Assert.Equal(7, Game.Scene);
 		Assert.Equal(1f, Time.timeScale);
-		Game.Play("send Home OnMouseUp", "wait 0.2");
+		Game.Play("press P", "wait 0.1");
+		Assert.True(Game.Shown("PauseMenuUI"));
+		Game.Play("press P", "send Home OnMouseUp", "wait 0.2");
 		Assert.Equal(90, Game.Gauge);
 		Assert.Equal(1, Game.Scene);
 		Game.Play("send WatchAds OnMouseUp", "wait 0.2");
