@@ -21,7 +21,11 @@ public static class Program {
 		Host.LoadScene(0);
 		string line;
 		while (!Host.quit && (line = Console.ReadLine()) != null) {
-			Run(line);
+			try {
+				Run(line);
+			} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
+				Console.WriteLine("bad command: " + line);
+			}
 		}
 	}
 
@@ -61,7 +65,7 @@ public static class Program {
 			Show();
 			break;
 		case "inspect":
-			Inspect(line.Substring(line.IndexOf("inspect") + 8).Trim());
+			Inspect(string.Join(" ", w, 1, w.Length - 1));
 			break;
 		default:
 			Console.WriteLine("unknown command: " + line);

@@ -172,7 +172,7 @@ namespace UnityEngine {
 	public class Rigidbody : Component {
 		public Vector3 velocity;
 		public bool useGravity = true;
-		public float mass = 1f;
+		internal float mass = 1f;
 		public float drag;
 		public float angularDrag = 0.05f;
 		internal Vector3 force;
