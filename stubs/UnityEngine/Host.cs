@@ -353,9 +353,9 @@ namespace UnityEngine {
 				}
 				rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt);
 				rb.lastVelocity = rb.velocity;
-				float bottomBefore = Bottom(rb.GetComponent<Collider>());
-				rb.transform.position += rb.velocity * dt;
 				Collider body = rb.GetComponent<Collider>();
+				float bottomBefore = Bottom(body);
+				rb.transform.position += rb.velocity * dt;
 				if (body == null || body.isTrigger || rb.velocity.y >= 0f) {
 					continue;
 				}
