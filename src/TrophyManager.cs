@@ -109,8 +109,7 @@ public class TrophyManager : MonoBehaviour {
 
 		showSoccaBeenKicked(soccaBeenKickedPerGame);
 
-		// Integer division: scores 0-3 map to 0, 4-7 to 1, 8-11 to 2. 12 or more has no entry and
-		// throws.
+		// Integer division: scores 0-3 map to 0, 4-7 to 1, 8-11 to 2.
 		int achievementIndex = (int) myLevelHighScore / 4;
 		GameObject g_achievementMoodBall = GameObject.FindWithTag(TAG_ACHIEVEMENT_MOODBALL);
 		Image img_achievementMoodBall = g_achievementMoodBall.GetComponent<Image>();

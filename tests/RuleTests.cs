@@ -75,12 +75,15 @@ public class RuleTests {
 		GameManager.instance().goPlayingByScore();
 		Assert.Equal("achievements 0, final 0, final 0", string.Join(", ", recorder.calls));
 
-		// A level-up saved as a score of 12 but not applied is caught up before playing.
-		GamePrefs prefs = new GamePrefs(12, 0);
-		Manage(prefs);
-		GameManager.instance().goPlayingByScore();
-		Assert.Equal(1, GamePrefs.doLoad().MyLevel);
-		Assert.Equal(0, prefs.MyLevelBasedHighScore);
+		// A level-up saved as a score of 12 but not applied is caught up before playing or showing
+		// the score.
+		foreach (Action show in new Action[] { GameManager.instance().goPlayingByScore, GameManager.instance().showAchievementsByScore }) {
+			GamePrefs prefs = new GamePrefs(12, 0);
+			Manage(prefs);
+			show();
+			Assert.Equal(1, GamePrefs.doLoad().MyLevel);
+			Assert.Equal(0, prefs.MyLevelBasedHighScore);
+		}
 	}
 
 	[Fact]

@@ -207,6 +207,7 @@ namespace com.selbetix.socca.controller
 
 		public void showAchievementsByScore ()
 		{
+			reVerifyScoreLevel();
 			if (!isGameCompleted ()) {
 				gameController.showAchievements (0);
 			} else {
