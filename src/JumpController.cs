@@ -40,8 +40,8 @@ public class JumpController : MonoBehaviour
     }
 
     /// <summary>
-    /// Charges the kick bar while Jump is held; each press and each charging frame draws from the
-    /// slow-down power store.
+    /// Charges the kick bar while Jump is held; each press and each second of charging draws 1 unit
+    /// from the slow-down power store.
     /// </summary>
     void Update()
     {
