@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// The on-screen stick: a press or drag inside its rectangle points inputDirection on the x/z
-/// plane, at most length 1; lifting the pointer sets it back to zero, the stick at rest.
+/// The on-screen stick: a press or drag points inputDirection on the x/z plane, at most length 1,
+/// also past its rectangle; lifting the pointer sets it back to zero, the stick at rest.
 /// </summary>
 public class VirtualJoystick : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler {
 
@@ -13,11 +13,8 @@ public class VirtualJoystick : MonoBehaviour, IPointerDownHandler, IDragHandler,
 		RectTransform area = GetComponent<RectTransform>();
 		float x = (eventData.position.x - area.anchoredPosition.x) / (area.sizeDelta.x / 2);
 		float z = (eventData.position.y - area.anchoredPosition.y) / (area.sizeDelta.y / 2);
-		// Only a pointer inside the stick's rectangle moves it.
-		if (Mathf.Abs(x) <= 1 && Mathf.Abs(z) <= 1) {
-			inputDirection = new Vector3(x, 0, z);
-			inputDirection = (inputDirection.magnitude > 1) ? inputDirection.normalized : inputDirection;
-		}
+		inputDirection = new Vector3(x, 0, z);
+		inputDirection = (inputDirection.magnitude > 1) ? inputDirection.normalized : inputDirection;
 	}
 
 	public void OnPointerDown(PointerEventData eventData) {

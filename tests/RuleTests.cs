@@ -260,13 +260,11 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void TheStickSteersOnlyFromInsideItsRectangle() {
+	public void TheStickKeepsPointingPastItsEdgeAtFullLengthAndRestsOnRelease() {
 		BallFspsController ball = Game.Stadium(new GamePrefs(0, 0));
 		VirtualJoystick stick = Game.Find("Joystick").GetComponent<VirtualJoystick>();
-		Game.Play("send Joystick OnPointerDown 600 150");
-		Assert.Equal(Vector3.zero, stick.inputDirection);
-		Game.Play("send Joystick OnDrag 240 240");
-		Assert.Equal(1f, stick.inputDirection.magnitude, 3);
+		Game.Play("send Joystick OnPointerDown 150 150", "send Joystick OnDrag 600 150");
+		Assert.Equal(new Vector3(1, 0, 0), stick.inputDirection);
 		Game.Play("send Joystick OnDrag 150 250", "wait 1");
 		Assert.True(ball.transform.position.z > 0.5f);
 		Game.Play("send Joystick OnPointerUp 150 250");
