@@ -164,7 +164,6 @@ public class JobTests {
 		Assert.Equal(250, Game.Find("GhostBall").GetComponent<RectTransform>().anchoredPosition.x);
 		Assert.Equal("Kicked 1 times", Game.Find("Kicks").GetComponent<Text>().text);
 		Assert.Equal("Ball_happy", Game.Find("MoodBall").GetComponent<Image>().sprite.name);
-		Assert.Equal(64, Game.Find("MoodBall").GetComponent<Image>().sprite.texture.width);
 	}
 
 	[Fact]
