@@ -13,7 +13,7 @@ namespace UnityEngine {
 
 	public enum SystemLanguage { English }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public enum FullScreenMovieControlMode { Full }
 
@@ -164,15 +164,12 @@ namespace UnityEngine {
 	}
 
 	public class Sprite : Object {
-		public Texture2D texture { get; private set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name, texture = texture }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name }; }
 	}
 
 	public class Rigidbody : Component {
 		public Vector3 velocity;
 		public bool useGravity = true;
-		internal float mass = 1f;
 		public float drag;
 		public float angularDrag = 0.05f;
 		internal Vector3 force;
@@ -181,9 +178,8 @@ namespace UnityEngine {
 		public void AddForce(Vector3 f) { force += f; }
 	}
 
-	/// <summary>A box of size around transform.position + center.</summary>
+	/// <summary>A box of size around transform.position.</summary>
 	public class Collider : Component {
-		public Vector3 center;
 		public Vector3 size = new Vector3(1f, 1f, 1f);
 		public bool isTrigger;
 	}

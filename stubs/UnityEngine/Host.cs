@@ -346,7 +346,7 @@ namespace UnityEngine {
 				if (!(c is Rigidbody rb) || !rb.gameObject.activeInHierarchy) {
 					continue;
 				}
-				rb.velocity += rb.force / rb.mass * dt;
+				rb.velocity += rb.force * dt;
 				rb.force = Vector3.zero;
 				if (rb.useGravity) {
 					rb.velocity.y -= 9.81f * dt;
@@ -401,13 +401,13 @@ namespace UnityEngine {
 		}
 
 		static bool Touch(Collider a, Collider b) {
-			Vector3 d = (a.transform.position + a.center) - (b.transform.position + b.center), s = (a.size + b.size) / 2f;
+			Vector3 d = a.transform.position - b.transform.position, s = (a.size + b.size) / 2f;
 			return Math.Abs(d.x) <= s.x + 0.0001f && Math.Abs(d.y) <= s.y + 0.0001f && Math.Abs(d.z) <= s.z + 0.0001f;
 		}
 
-		static float Top(Collider c) { return c.transform.position.y + c.center.y + c.size.y / 2f; }
+		static float Top(Collider c) { return c.transform.position.y + c.size.y / 2f; }
 
-		static float Bottom(Collider c) { return (c == null) ? 0f : c.transform.position.y + c.center.y - c.size.y / 2f; }
+		static float Bottom(Collider c) { return (c == null) ? 0f : c.transform.position.y - c.size.y / 2f; }
 
 		internal static byte[] ReadResource(string name) {
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", name + ".png");
