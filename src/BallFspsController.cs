@@ -182,7 +182,7 @@ public class BallFspsController : MonoBehaviour
 		}
 
 		// out of bounds -> sceneReset
-		if (!getIsRespawning() && Mathf.Abs (transform.position.x) > maxOutOfBoundsDist || Mathf.Abs (transform.position.z) > maxOutOfBoundsDist) {
+		if (!getIsRespawning() && (Mathf.Abs (transform.position.x) > maxOutOfBoundsDist || Mathf.Abs (transform.position.z) > maxOutOfBoundsDist)) {
 			setIsRespawning(true);
 			resetPlayerPosition ();
 		}

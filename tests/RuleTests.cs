@@ -180,6 +180,13 @@ public class RuleTests {
 		Assert.Equal(20, ball.transform.position.x);
 		Game.Play("wait 0.2");
 		Assert.Equal(0, ball.transform.position.x);
+		ball.transform.position = new Vector3(20, 0.25f, -8);
+		Game.Play("wait 0.1");
+		ball.transform.position = new Vector3(20, 10, 51);
+		Game.Play("wait 1");
+		Assert.Equal(51, ball.transform.position.z);
+		Game.Play("wait 0.2");
+		Assert.Equal(0, ball.transform.position.z);
 
 		ball.transform.position = new Vector3(0, 0.25f, -10);
 		Game.Play("axis Vertical -1", "wait 2", "axis Vertical 0");
