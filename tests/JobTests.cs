@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Advertisements;
 using com.selbetix.socca.controller;
 using Xunit;
 
@@ -137,7 +138,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void TheSecondActionWaitsOnTheAdScreenWhenOffline() {
+	public void TheSecondActionWaitsOnTheAdScreenWhenOfflineOrUnsupported() {
 		Game.Stadium(new GamePrefs(0, 0));
 		Game.Play("send Home OnMouseUp", "wait 0.1");
 		Assert.Equal(6, Game.Scene);
@@ -146,6 +147,13 @@ public class JobTests {
 		Assert.False(Game.Shown("SoccaEvil"));
 		Assert.InRange(Game.Find("WaitBarGreen").GetComponent<Image>().fillAmount, 0.6f, 0.7f);
 		Game.Until(() => Game.Scene == 1, 11);
+		Assert.False(Game.Printed("ad: "));
+
+		Game.Stadium(new GamePrefs(0, 0));
+		Advertisement.isSupported = false;
+		Game.Play("online", "send Home OnMouseUp", "wait 0.1");
+		Assert.True(Game.Shown("WaitBar"));
+		Game.Until(() => Game.Scene == 1, 21);
 		Assert.False(Game.Printed("ad: "));
 	}
 

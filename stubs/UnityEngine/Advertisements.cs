@@ -13,7 +13,8 @@ namespace UnityEngine.Advertisements {
 	public static class Advertisement {
 		public static bool isInitialized { get; internal set; }
 
-		public static bool isSupported { get { return true; } }
+		/// <summary>True on each boot; a test may set it false.</summary>
+		public static bool isSupported { get; set; }
 
 		public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
 

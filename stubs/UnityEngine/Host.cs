@@ -66,6 +66,7 @@ namespace UnityEngine {
 			pendingScene = -1;
 			online = quit = false;
 			Advertisements.Advertisement.isInitialized = false;
+			Advertisements.Advertisement.isSupported = true;
 			PlayerPrefs.Open(prefsFile);
 			Random.Seed();
 		}

@@ -137,10 +137,10 @@ namespace com.selbetix.socca.controller
 			// prepare timer
 			float startTime = Time.timeSinceLevelLoad;
 
-			// On unsupported platforms this returns with no wait screen and no continuation,
-			// leaving the player on this screen.
+			// On unsupported platforms the wait screen runs the continuation instead.
 			if (!Advertisement.isSupported)
 			{
+				ShowLocalWaitScreen();
 				yield break;
 			}
 			// wait until the ad system is initialized
