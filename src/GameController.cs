@@ -229,9 +229,7 @@ public class GameController : MonoBehaviour, IGameController {
 			this.playLongWhistle(getTheLittleBall().transform.position);
 		}
 		else {
-			// Camera.current can be null outside rendering callbacks, so this fallback can fail
-			// when no ball is present.
-			this.playLongWhistle(Camera.current.transform.position);
+			this.playLongWhistle(Camera.main.transform.position);
 		}
 	}
 	#endregion audio_output
