@@ -5,7 +5,7 @@ public class PickUp : MonoBehaviour {
 	public ParticleSystem ps;
 
 	/// <summary>
-	/// The pickup object is destroyed at the end of the frame, so its own sound may be cut off.
+	/// The pickup object is destroyed at the end of the frame, so its sound plays at its place.
 	/// </summary>
 	void OnTriggerStay(Collider other) {
 		if(other.tag == "Player") {
@@ -13,7 +13,8 @@ public class PickUp : MonoBehaviour {
 			// The particle copy removes itself after 2 seconds.
 			Destroy(chunks.gameObject, 2);
 			Destroy(gameObject);
-			GetComponent<AudioSource>().Play();
+			AudioSource sound = GetComponent<AudioSource>();
+			AudioSource.PlayClipAtPoint(sound.clip, transform.position, sound.volume);
 		}
 	}
 
