@@ -199,9 +199,6 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>Only set while the engine renders, which it never does here.</summary>
-		public static Camera current { get { return null; } }
-
 		/// <summary>A point z in front of the camera, the screen spanning the field of view (rotation left aside).</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 p) {
 			float h = 2f * p.z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
