@@ -297,11 +297,11 @@ public class BallFspsController : MonoBehaviour
 	}
 
 	public void Scored () {
-		GameController.instance().RateAndTreatScore((int)score);
+		GameController.instance().RateAndTreatScore(score);
 	}
 
 	public void TimedOut () {
-		GameController.instance().RateAndTreatScore((int)score, true);
+		GameController.instance().RateAndTreatScore(score, true);
 	}
 
 	public void LongWhistle () {

@@ -127,7 +127,7 @@ public class JumpController : MonoBehaviour
 
     void AddParticles()
     {
-        ps = Instantiate(kickParticles, theBall.transform.position, theBall.transform.rotation) as GameObject;
+        ps = Instantiate(kickParticles, theBall.transform.position, theBall.transform.rotation);
         ps.transform.parent = theBall.transform;
         Destroy(ps, 1f);
     }

@@ -9,7 +9,7 @@ public class PickUp : MonoBehaviour {
 	/// </summary>
 	void OnTriggerStay(Collider other) {
 		if(other.tag == "Player") {
-			var chunks = Instantiate(ps, transform.position, transform.rotation) as ParticleSystem;
+			var chunks = Instantiate(ps, transform.position, transform.rotation);
 			// The particle copy removes itself after 2 seconds.
 			Destroy(chunks.gameObject, 2);
 			Destroy(gameObject);

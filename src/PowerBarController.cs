@@ -118,7 +118,7 @@ public class PowerBarController : MonoBehaviour
 
     void AddParticles()
     {
-        ps = Instantiate(kickParticles, theBall.transform.position, theBall.transform.rotation) as GameObject;
+        ps = Instantiate(kickParticles, theBall.transform.position, theBall.transform.rotation);
         ps.transform.parent = theBall.transform;
         Destroy(ps, 1f);
     }

@@ -95,13 +95,13 @@ public class TrophyManager : MonoBehaviour {
 		GameObject g_achievementProgressBall = GameObject.FindWithTag(TAG_ACHIEVEMENT_PROGRESSBALL);
 		RectTransform rt_achievementProgressBall = g_achievementProgressBall.GetComponent<RectTransform>();
 		// x = base + score × steps: a high score of 3 gives 0 + 3 × 50 = 150.
-		rt_achievementProgressBall.anchoredPosition = new Vector2(scoreBallOffsetBase + (int) myLevelHighScore * scoreBallOffsetSteps, rt_achievementProgressBall.anchoredPosition.y);
+		rt_achievementProgressBall.anchoredPosition = new Vector2(scoreBallOffsetBase + myLevelHighScore * scoreBallOffsetSteps, rt_achievementProgressBall.anchoredPosition.y);
 
 		GameObject g_achievementProgressBallGhost = GameObject.FindWithTag(TAG_ACHIEVEMENT_PROGRESSBALL_GHOST);
 		// The ghost ball shows only when the ghost score beats the player's.
 		if (myLevelGhostScore > myLevelHighScore) {
 			RectTransform rt_achievementProgressBallGhost = g_achievementProgressBallGhost.GetComponent<RectTransform>();
-			rt_achievementProgressBallGhost.anchoredPosition = new Vector2(scoreBallOffsetBase + (int) myLevelGhostScore * scoreBallOffsetSteps, rt_achievementProgressBallGhost.anchoredPosition.y);
+			rt_achievementProgressBallGhost.anchoredPosition = new Vector2(scoreBallOffsetBase + myLevelGhostScore * scoreBallOffsetSteps, rt_achievementProgressBallGhost.anchoredPosition.y);
 		}
 		else {
 			g_achievementProgressBallGhost.SetActive(false);
@@ -110,7 +110,7 @@ public class TrophyManager : MonoBehaviour {
 		showSoccaBeenKicked(soccaBeenKickedPerGame);
 
 		// Integer division: scores 0-3 map to 0, 4-7 to 1, 8-11 to 2.
-		int achievementIndex = (int) myLevelHighScore / 4;
+		int achievementIndex = myLevelHighScore / 4;
 		GameObject g_achievementMoodBall = GameObject.FindWithTag(TAG_ACHIEVEMENT_MOODBALL);
 		Image img_achievementMoodBall = g_achievementMoodBall.GetComponent<Image>();
 		// The texture must lie under a Resources folder to load by name.
