@@ -224,7 +224,6 @@ public class BallFspsController : MonoBehaviour
 	/// </summary>
 	void flyout(){
 		Camera.main.GetComponent<CameraConnectSmooth> ().switchCamViewForFlyout ();
-		Rigidbody rb = gameObject.GetComponent<Rigidbody>();
 		rb.useGravity = false;
 		flyOutMusic.volume = 0.8f;
 		flyoutVoice.volume = 0.88f;

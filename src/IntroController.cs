@@ -12,7 +12,6 @@ public class IntroController : MonoBehaviour {
 	public AudioSource jukeBox;
 
 	void Awake () {
-		SystemLanguage l = Application.systemLanguage;
 	}
 
 	/// <summary>
@@ -32,7 +31,6 @@ public class IntroController : MonoBehaviour {
 	void Update () {}
 
 	public void startStopMovie ( ){
-		RuntimePlatform  platform = Application.platform;
         // Blocks on handheld platforms until the movie ends; elsewhere it may do nothing.
         Handheld.PlayFullScreenMovie(MOVIE_FILE, Color.black, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFill);
 

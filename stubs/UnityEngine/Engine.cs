@@ -9,10 +9,6 @@ namespace UnityEngine {
 
 	public enum KeyCode { None, P, T }
 
-	public enum RuntimePlatform { LinuxPlayer }
-
-	public enum SystemLanguage { English }
-
 	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public enum FullScreenMovieControlMode { Full }
@@ -102,10 +98,6 @@ namespace UnityEngine {
 	}
 
 	public static class Application {
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-
 		public static NetworkReachability internetReachability {
 			get { return Host.online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
 		}

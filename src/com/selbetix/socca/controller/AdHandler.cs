@@ -109,7 +109,7 @@ namespace com.selbetix.socca.controller
 			if(Application.internetReachability == NetworkReachability.NotReachable) {
 				ShowLocalWaitScreen();
 			} else {
-				Coroutine doDammitFine = StartCoroutine ("ShowAdWhenReady");
+				StartCoroutine ("ShowAdWhenReady");
 			}
 
 		}
