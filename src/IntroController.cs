@@ -21,7 +21,7 @@ public class IntroController : MonoBehaviour {
 		if(GameManager.instance().hasIntroBeenSeen()) {
 			rawImage.enabled = false;
 		} else {
-			GameController.instance().PowerUpsStatus.chargePowerTool_SlowEmDown(100);
+			GameController.instance().PowerUpsStatus.chargePowerTool_SlowEmDown(PowerUpsStatus.POWER_TOOL_SLOWEMDOWN_MAX);
 			startStopMovie();
 			
 			Invoke("SetIntroSeen",5);

@@ -29,14 +29,13 @@ public class TrophyManager : MonoBehaviour {
 		initialize ();
 		int currentScene = SceneManager.GetActiveScene().buildIndex;
 
-		// Build indices: 2 is level complete, 3 achievements, 4 final.
-		if (currentScene == 3) { //show
+		if (currentScene == GameController.LEVEL_ID__ACHIEVEMENTS) { //show
 			manageAchievements();
 		}
-		else if (currentScene == 4) { //show
+		else if (currentScene == GameController.LEVEL_ID__FINAL) { //show
 			manageFinal();
 		}
-		else if (currentScene == 2) {
+		else if (currentScene == GameController.LEVEL_ID__SCORE_LEVEL_COMPLETE) {
 			manageLevelComplete();
 		}
 	}

@@ -78,8 +78,8 @@ namespace com.selbetix.socca.controller
 		public int MyLevelWithOffset{
 			// Stored level 0 is exposed as 7, so max offset level 9 means stored level 2, matching
 			// the three difficulty rows.
-			get{ return myLevel + 7;}
-			set { myLevel = value - 7;}
+			get{ return myLevel + GameController.SCORE_LEVEL_OFFSET;}
+			set { myLevel = value - GameController.SCORE_LEVEL_OFFSET;}
 		}
 
 		public bool IntroSeen {
@@ -106,7 +106,7 @@ namespace com.selbetix.socca.controller
 		{
 			// Level must be reset first because the high score setter adds the current level times
 			// 12.
-			MyLevelWithOffset = 7;
+			MyLevelWithOffset = GameController.LEVEL_ID__STADIUM_FIELD;
 			MyLevelBasedHighScore = 0;
 			introSeen = false;
 			soccaBeenKicked = 0;
